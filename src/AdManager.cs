@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+/// <summary>
+/// Kept across scene loads. Each Start reloads the saved carrot count, so the static total is set
+/// before a scene reads it.
+/// </summary>
+public class AdManager : MonoBehaviour
+{
+    int howMuchCarrotsToAdd = 0;
+
+    public static AdManager Instance { get; set; }
+    private void Start()
+    {
+        Instance = this;
+        DontDestroyOnLoad(this.gameObject);
+
+        GameManager.LoadFromDisk();
+    }
+
+    public void ShowAd(int howMuchCarrotsToAdd)
+    {
+        // Stored for HandleAdResult, which grants the reward later, after the ad closes.
+        this.howMuchCarrotsToAdd = howMuchCarrotsToAdd;
+
+        Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
+
+        if (!Advertisement.IsReady())
+        {
+            GameManager.advertButton.interactable = false;
+            return;
+        }
+
+        if (Advertisement.IsReady())
+        {
+            ShowOptions options = new ShowOptions();
+            options.resultCallback = HandleAdResult;
+            Advertisement.Show("rewardedVideo", options);
+        }
+    }
+
+    /// <summary>
+    /// Only a finished view adds and saves carrots. Skipped or failed views grant nothing.
+    /// </summary>
+    void HandleAdResult(ShowResult result)
+    {
+        switch (result)
+        {
+            case ShowResult.Finished:
+                GameManager.LoadFromDiskAddCarrots(howMuchCarrotsToAdd);
+                GameManager.InstantiateCarrotsAdd();
+                break;
+
+            case ShowResult.Skipped:
+                break;
+
+            case ShowResult.Failed:
+                break;
+        }
+    }
+
+
+}
