@@ -9,6 +9,10 @@ public class CloudGenerator
 
     public void GenerateClouds(GameObject[] m_clouds)
     {
-
+        clouds = new GameObject[m_clouds.Length];
+        for (int i = 0; i < m_clouds.Length; i++)
+        {
+            clouds[i] = Object.Instantiate(m_clouds[i]);
+        }
     }
 }

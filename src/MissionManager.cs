@@ -128,7 +128,7 @@ public class MissionManager : MonoBehaviour
 
 
 
-    public void CountKillings(int quantityOfRabbit)
+    public void CountKillings(ref int quantityOfRabbit)
     {
         quantityOfRabbit--;
     }

@@ -77,7 +77,7 @@ public class Movement : MonoBehaviour
     // WHEN THERE IS MOVEMENT BUT NO VICTORY
     private void JumpAndWin()
     {
-        if (movementEverywhere == true && GameManager.uWon == false)
+        if (movementEverywhere == true && WaveSpawner.uWon == false)
         {
 
             if (canMove == true && isFalling == false)
@@ -90,7 +90,7 @@ public class Movement : MonoBehaviour
             }
         }
         // WHEN THERE IS VICTORY WITH MOVEMENT
-        else if (GameManager.uWon == true)
+        else if (WaveSpawner.uWon == true)
         {
             iTween.Stop(this.gameObject);
             gameObject.SetActive(false);

@@ -74,9 +74,7 @@ public class TouchController : MonoBehaviour
     {
         touch = Input.touches;
      
-        // The inner loop walks every touch on each outer pass, so with n touches each one is
-        // handled n times per frame.
-        for (int i = 0; i < touch.Length; i++)
+        // Each touch is handled once per frame.
         {
 
 
@@ -85,16 +83,15 @@ public class TouchController : MonoBehaviour
                     bool rayCol = Physics.Raycast((ray[touch.fingerId] = Camera.main.ScreenPointToRay(touch.position)), out hit[touch.fingerId]);
 
                     // Stationary and Moved count too, so holding a finger on a character keeps
-                    // taking its life every pass.
+                    // taking its life every frame.
                     if (touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved)
                     {
 
                         if (!rayCol)
                         {
                             print(" Raycast is " + rayCol);
-                            // A miss by any finger ends the whole frame and skips the remaining
-                            // touches.
-                            return;
+                            // A miss by one finger goes on to the next touch.
+                            continue;
                         }
 
                             if (rayCol ||

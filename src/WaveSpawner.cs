@@ -64,8 +64,7 @@ public class WaveSpawner : MonoBehaviour
     void Update()
     {
       
-        // The pause flag gates only this decrement. The one at the end of Update always runs, so
-        // the countdown drops twice per frame unpaused and once when paused.
+        // The spawn countdown stands still while putTimerOnPause is set.
         if (putTimerOnPause == false)
         {
             rabbitCountDown -= Time.deltaTime;
@@ -81,7 +80,6 @@ public class WaveSpawner : MonoBehaviour
                 RandomSpawnPoint();
             }
         }
-              rabbitCountDown -= Time.deltaTime;
     }
 
     void CheckWonOrNot()

@@ -1,0 +1,41 @@
+// Stand-in for the Unity Ads service (UnityEngine.Advertisements): no ad is shown. It is ready once
+// initialized, and Show answers Finished unless a caller has set another result or made it not ready.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    public static class Advertisement
+    {
+        static bool initialized;
+
+        /// <summary>
+        /// Stand-in only: whether an ad is ready, and how the next one ends.
+        /// </summary>
+        public static bool ready = true;
+        public static ShowResult result = ShowResult.Finished;
+
+        public static void Initialize(string gameId) { initialized = true; }
+
+        public static bool IsReady() { return initialized && ready; }
+
+        public static void Show(string placementId, ShowOptions options)
+        {
+            Debug.Log("Ad: " + placementId + " ends " + (IsReady() ? result : ShowResult.Failed));
+            options.resultCallback?.Invoke(IsReady() ? result : ShowResult.Failed);
+        }
+
+        internal static void Reset()
+        {
+            initialized = false;
+            ready = true;
+            result = ShowResult.Finished;
+        }
+    }
+}
