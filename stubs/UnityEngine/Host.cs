@@ -216,7 +216,7 @@ namespace UnityEngine
 
         internal static void AwakeTree(GameObject go)
         {
-            if (wiring || go.prefab || !go.activeInHierarchy || !live.Contains(go))
+            if (wiring || go.prefab || go.destroyed || !go.activeInHierarchy)
                 return;
             foreach (var b in go.components.OfType<Behaviour>().Where(b => !b.awoken).ToList())
                 Awake(b);

@@ -31,8 +31,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            var clone = Host.Clone((GameObject)(Object)original, position, rotation);
-            return (T)(Object)clone;
+            return (T)(Object)Host.Clone((GameObject)(Object)original, position, rotation);
         }
 
         public static void Destroy(Object obj, float t = 0f) { Host.destroyAt.Add((obj, Time.time + t)); }
@@ -93,7 +92,7 @@ namespace UnityEngine
                 transform = t;
             }
             components.Add(c);
-            if (!Host.wiring && !prefab && c is Behaviour b && activeInHierarchy && Host.live.Contains(this))
+            if (!Host.wiring && !prefab && !destroyed && c is Behaviour b && activeInHierarchy)
                 Host.Awake(b);
             return c;
         }

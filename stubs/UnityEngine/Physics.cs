@@ -116,15 +116,9 @@ namespace UnityEngine
                     body.fallSpeed = 0f;
                 }
                 foreach (var gone in body.contacts.Except(touching))
-                {
-                    Host.Send(body.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = gone.gameObject });
-                    Host.Send(gone.gameObject, "OnCollisionExit2D", new Collision2D { gameObject = body.gameObject });
-                }
+                    Collide(body, gone, "OnCollisionExit2D");
                 foreach (var s in touching)
-                {
-                    Host.Send(body.gameObject, "OnCollisionStay2D", new Collision2D { gameObject = s.gameObject });
-                    Host.Send(s.gameObject, "OnCollisionStay2D", new Collision2D { gameObject = body.gameObject });
-                }
+                    Collide(body, s, "OnCollisionStay2D");
                 body.contacts = touching;
             }
 
@@ -137,17 +131,23 @@ namespace UnityEngine
                         && (a.GetComponent<Rigidbody2D>() != null || b.GetComponent<Rigidbody2D>() != null))
                         now[(a.id, b.id)] = (a, b);
                 }
-            foreach (var pair in now.Where(p => !overlaps.ContainsKey(p.Key)).ToList())
-            {
-                Host.Send(pair.Value.Item1.gameObject, "OnTriggerEnter2D", pair.Value.Item2);
-                Host.Send(pair.Value.Item2.gameObject, "OnTriggerEnter2D", pair.Value.Item1);
-            }
-            foreach (var pair in overlaps.Where(p => !now.ContainsKey(p.Key)).ToList())
-            {
-                Host.Send(pair.Value.Item1.gameObject, "OnTriggerExit2D", pair.Value.Item2);
-                Host.Send(pair.Value.Item2.gameObject, "OnTriggerExit2D", pair.Value.Item1);
-            }
+            foreach (var (a, b) in now.Where(p => !overlaps.ContainsKey(p.Key)).Select(p => p.Value).ToList())
+                Trigger(a, b, "OnTriggerEnter2D");
+            foreach (var (a, b) in overlaps.Where(p => !now.ContainsKey(p.Key)).Select(p => p.Value).ToList())
+                Trigger(a, b, "OnTriggerExit2D");
             overlaps = now;
+        }
+
+        static void Collide(Component a, Component b, string message)
+        {
+            Host.Send(a.gameObject, message, new Collision2D { gameObject = b.gameObject });
+            Host.Send(b.gameObject, message, new Collision2D { gameObject = a.gameObject });
+        }
+
+        static void Trigger(Collider2D a, Collider2D b, string message)
+        {
+            Host.Send(a.gameObject, message, b);
+            Host.Send(b.gameObject, message, a);
         }
     }
 }
