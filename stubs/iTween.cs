@@ -137,20 +137,26 @@ public class iTween : MonoBehaviour
 
     void Apply(float t)
     {
-        var shake = new Vector3(Shake(to.x), Shake(to.y), Shake(to.z)) * (t < 1f ? 1f : 0f);
-        float spring = (float)Math.Sin(t * Math.PI * 4) * (1f - t);
         switch (kind)
         {
             case Kind.Move: transform.position = Blend(transform.position, Ease(t)); break;
             case Kind.Scale: transform.localScale = Blend(transform.localScale, Ease(t)); break;
             case Kind.Rotate: transform.rotation.eulerAngles = Blend(transform.rotation.eulerAngles, Ease(t)); break;
-            case Kind.ShakePosition: transform.position = from + shake; break;
-            case Kind.ShakeScale: transform.localScale = from + shake; break;
-            case Kind.PunchScale: transform.localScale = from + to * spring; break;
+            case Kind.ShakePosition: transform.position = from + Shake(t); break;
+            case Kind.ShakeScale: transform.localScale = from + Shake(t); break;
+            case Kind.PunchScale: transform.localScale = from + to * ((float)Math.Sin(t * Math.PI * 4) * (1f - t)); break;
         }
     }
 
-    static float Shake(float amount) { return UnityEngine.Random.Range(-amount, amount); }
+    /// <summary>
+    /// A random offset within the amount (to) until the end, where it is none.
+    /// </summary>
+    Vector3 Shake(float t)
+    {
+        if (t >= 1f)
+            return Vector3.zero;
+        return new Vector3(UnityEngine.Random.Range(-to.x, to.x), UnityEngine.Random.Range(-to.y, to.y), UnityEngine.Random.Range(-to.z, to.z));
+    }
 
     /// <summary>
     /// Axes with no goal (NaN) keep their current value.

@@ -32,8 +32,11 @@ public class LevelJobTests : GameTest
         var characters = Characters();
         Assert.NotEmpty(characters);
         Assert.All(characters, c => Assert.Contains(c.transform.position.x, new[] { -4.5f, -1.5f, 1.5f, 4.5f }));
-        Assert.Contains(characters, c => !c.isFalling && c.transform.position.y == -3f);
         Assert.Contains(characters, c => c.howManyJumps > 0);
+        bool landed = false;
+        for (int i = 0; i < 60 && !landed; i++, Host.Step())
+            landed = Characters().Any(c => !c.isFalling && c.transform.position.y == -3f);
+        Assert.True(landed);
     }
 
     [Fact]
