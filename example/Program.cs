@@ -39,6 +39,7 @@ public static class Program
                     Host.Click(word[1], word[2], word.Length > 3 ? word[3] : null);
                     break;
                 case "show":
+                    Host.StartPending();
                     Console.WriteLine(SceneManager.GetActiveScene().name);
                     foreach (var go in Host.objects)
                     {

@@ -163,7 +163,7 @@ public class LevelManager : MonoBehaviour
         }
         for (int i = 0; i < hideShadows.Length; i++)
         {
-            hideShadows[i].SetActive(false);
+            hideShadows[i].SetActive(true);
         }
         if (start != null)
         {

@@ -85,7 +85,7 @@ public class WaveSpawner : MonoBehaviour
     void CheckWonOrNot()
     {
         // A win needs the timer at -1 or below and every quota at 0 or below. uWon limits
-        // WonFunction to one call.
+        // WonFunction to one call and keeps GameOver from following a win.
         if (m_GameManager.gameTimer <= -1 && uWon == false &&
             m_MissionManager.howMuchFatRabbits <= 0 &&
             m_MissionManager.howMuchLongRabbits <= 0 &&
@@ -97,7 +97,7 @@ public class WaveSpawner : MonoBehaviour
             m_checkWhyLost.HidePanels();
             uWon = true;
         }
-        else if (m_GameManager.gameTimer <= -1)
+        else if (m_GameManager.gameTimer <= -1 && uWon == false)
         {
             m_GameManager.GameOver();
         }

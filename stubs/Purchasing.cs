@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), a billing service: the store holds the products that
 // the game registers, and every purchase answers unpaid. Only a test's own call to
-// UnityPurchasing.AnswerPaidOnce makes the next one answer paid.
+// UnityPurchasing.AnswerPaidOnce, which is internal and seen by the tests alone, makes the next one answer paid.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -87,7 +87,7 @@ namespace UnityEngine.Purchasing
         /// <summary>
         /// For a test's own call only: the next purchase answers paid.
         /// </summary>
-        public static void AnswerPaidOnce() { paidOnce = true; }
+        internal static void AnswerPaidOnce() { paidOnce = true; }
 
         internal static void Reset() { paidOnce = false; }
 

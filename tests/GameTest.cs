@@ -9,8 +9,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts with an empty engine, the game's static fields as at launch, the example's scenes
-/// registered and a fresh save folder.
+/// Each test starts with a fresh save folder, an empty engine, the game's static fields as at launch and
+/// the example's scenes registered.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -27,10 +27,18 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        Application.persistentDataPath = saveFolder;
+        Restart();
+    }
+
+    /// <summary>
+    /// As when the program starts again with the same save folder.
+    /// </summary>
+    protected static void Restart()
+    {
         Host.Reset();
         foreach (var (field, value) in launch)
             field.SetValue(null, value);
-        Application.persistentDataPath = saveFolder;
         Scenes.Register();
     }
 

@@ -96,6 +96,9 @@ public class LevelJobTests : GameTest
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(20f, PlayerPrefs.GetFloat("LastGameHighScore"));
         Assert.False(rabbit);
+        Host.Run(2f);
+        Assert.True(Active("WinPanel") && Active("NextButton") && Active("Ground"));
+        Assert.False(Active("GameOverPanel") || Active("TimeIsOverPanel"));
     }
 
     [Fact]

@@ -41,7 +41,7 @@ public class MenuJobTests : GameTest
         Assert.True(Active("Yes") && Active("No") && Active("AreYouSure"));
         Assert.False(Active("Exit") || Active("Play") || Active("Shadow"));
         Host.Click("No", "Hide_Yes_No");
-        Assert.True(Active("Exit") && Active("Play"));
+        Assert.True(Active("Exit") && Active("Play") && Active("Shadow") && Active("Shadow (1)"));
         Assert.False(Active("Yes") || Active("AreYouSure"));
 
         Host.Click("Options", "ShowOptions");
@@ -128,6 +128,7 @@ public class MenuJobTests : GameTest
         Host.Step();
         Host.Click("AcceptPolicy", "HideObj");
         Assert.False(Active("PrivacyNotice"));
+        Restart();
         Host.LoadScene(0);
         Host.Step();
         Assert.False(Active("PrivacyNotice"));
@@ -172,13 +173,13 @@ public class MenuJobTests : GameTest
         Assert.True(carrot.localScale.x > 1f);
 
         var game = StartLevel();
-        var rabbit = Spawn("RabbitThiefSimple");
-        rabbit.canMove = false;
+        var rabbits = new[] { Spawn("RabbitThiefSimple"), Spawn("RabbitThiefSimple") };
+        rabbits[0].canMove = rabbits[1].canMove = false;
         Host.Run(0.5f);
         Assert.False(Active("StartExplosion(Clone)"));
         game.gameTimer = -1;
         Host.Run(1.5f);
-        Assert.False(rabbit);
+        Assert.False(rabbits[0] || rabbits[1]);
     }
 
     [Fact]

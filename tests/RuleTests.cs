@@ -214,20 +214,22 @@ public class RuleTests : GameTest
         var game = StartLevel();
         game.WonFunction("Level2");
         PlayerPrefs.SetInt("Tutorial", 1);
-        Host.LoadScene(2);
+        Restart();
+        Host.LoadScene(0);
         Host.Step();
-        Assert.False(Active("Lock2"));
-        Assert.Equal(new Vector3(3, 0, 0), Find<Transform>("Arrow").position);
+        Host.LoadScene(2);
         Host.Click("Level1Button", "WhatLevelToLoadForMap", "3");
         Host.Step();
         Assert.Equal("Level1", SceneManager.GetActiveScene().name);
 
         Host.LoadScene(2);
-        Host.Step();
         Host.Click("Level2Button", "WhatLevelToLoad", "5");
         Host.Step();
         Assert.Equal("Level2", SceneManager.GetActiveScene().name);
         Host.LoadScene(2);
+        Host.Step();
+        Assert.False(Active("Lock2"));
+        Assert.Equal(new Vector3(3, 0, 0), Find<Transform>("Arrow").position);
         Host.Press(KeyCode.Escape);
         Host.Step();
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);

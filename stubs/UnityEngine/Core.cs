@@ -54,19 +54,47 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Kept in memory for the run, as Unity keeps them until it writes them out.
+    /// Kept between starts, as Unity keeps them: one JSON file in the save folder, read when first used
+    /// and written when a value is set.
     /// </summary>
     public static class PlayerPrefs
     {
-        internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        static readonly Type[] types = { typeof(int), typeof(float), typeof(string) };
+        internal static Dictionary<string, object> loaded;
+
+        static string file { get { return Path.Combine(Application.persistentDataPath, "playerPrefs.json"); } }
+
+        static Dictionary<string, object> values { get { return loaded ??= Read(); } }
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static int GetInt(string key) { return values.TryGetValue(key, out var v) && v is int i ? i : 0; }
         public static float GetFloat(string key) { return values.TryGetValue(key, out var v) && v is float f ? f : 0f; }
         public static string GetString(string key) { return values.TryGetValue(key, out var v) && v is string s ? s : ""; }
-        public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
-        public static void SetString(string key, string value) { values[key] = value; }
+        public static void SetInt(string key, int value) { Set(key, value); }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+        public static void SetString(string key, string value) { Set(key, value); }
+
+        static void Set(string key, object value)
+        {
+            values[key] = value;
+            File.WriteAllText(file, JsonSerializer.Serialize(types.ToDictionary(t => t.Name,
+                t => values.Where(p => p.Value.GetType() == t).ToDictionary(p => p.Key, p => p.Value))));
+        }
+
+        /// <summary>
+        /// The file holds one object for each type: {"Int32": {...}, "Single": {...}, "String": {...}}.
+        /// </summary>
+        static Dictionary<string, object> Read()
+        {
+            var result = new Dictionary<string, object>();
+            if (!File.Exists(file))
+                return result;
+            var stored = JsonSerializer.Deserialize<Dictionary<string, Dictionary<string, JsonElement>>>(File.ReadAllText(file));
+            foreach (var (type, entries) in stored)
+                foreach (var (key, value) in entries)
+                    result[key] = type == "Int32" ? value.GetInt32() : type == "Single" ? value.GetSingle() : (object)value.GetString();
+            return result;
+        }
     }
 
     public static class Application

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not Unity itself): the player loop and scene loading, and the entry
 // that a host program uses in Unity's place (register scenes and resources, load, step frames, set the
-// next frame's touches and keys, click buttons, stop on Application.Quit).
+// next frame's touches and keys, run pending Starts, click buttons, stop on Application.Quit).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -97,11 +97,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
 
             var frame = objects.SelectMany(g => g.components).OfType<Behaviour>().ToList();
-            foreach (var b in frame.Where(b => b.awoken && !b.started && Runs(b)))
-            {
-                b.started = true;
-                Call(b, "Start", null);
-            }
+            StartPending();
             foreach (var b in frame.Where(b => b.started && Runs(b)))
                 Call(b, "Update", null);
             foreach (var c in coroutines.ToList().Where(c => coroutines.Contains(c) && Time.frameCount > c.frame && Time.time >= c.resumeAt))
@@ -141,10 +137,11 @@ namespace UnityEngine
         /// <summary>
         /// What a button's On Click does: calls the public method on the active object named objectName
         /// (or on its button's onClickTarget), with an int or a string argument. Nothing happens where
-        /// the object's Button is not interactable.
+        /// the object's Button is not interactable. As in Unity, pending Starts run before the click.
         /// </summary>
         public static void Click(string objectName, string method, string argument = null)
         {
+            StartPending();
             var go = GameObject.Find(objectName);
             if (go == null)
             {
@@ -170,7 +167,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Empties the engine: no scenes, objects, resources, preferences, time or input, and a fresh seed.
+        /// Empties the engine: no scenes, objects, resources, time or input, preferences read again from the
+        /// save folder, and a fresh seed.
         /// </summary>
         public static void Reset()
         {
@@ -178,7 +176,7 @@ namespace UnityEngine
                 Remove(go);
             scenes.Clear();
             Resources.entries.Clear();
-            PlayerPrefs.values.Clear();
+            PlayerPrefs.loaded = null;
             destroyAt.Clear();
             invokes.Clear();
             coroutines.Clear();
@@ -194,6 +192,22 @@ namespace UnityEngine
             Random.InitState(0);
             Advertisements.Advertisement.Reset();
             Purchasing.UnityPurchasing.Reset();
+        }
+
+        /// <summary>
+        /// Start on every awoken behaviour that runs and has not started, as Unity does before a scene's
+        /// first frame is drawn and before any input reaches it.
+        /// </summary>
+        public static void StartPending()
+        {
+            bool was = wiring;
+            wiring = false;
+            foreach (var b in objects.SelectMany(g => g.components).OfType<Behaviour>().ToList().Where(b => b.awoken && !b.started && Runs(b)))
+            {
+                b.started = true;
+                Call(b, "Start", null);
+            }
+            wiring = was;
         }
 
         static bool Runs(Behaviour b) { return b && b.enabled && b.gameObject.activeInHierarchy; }

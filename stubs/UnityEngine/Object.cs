@@ -11,7 +11,7 @@ namespace UnityEngine
     public class Object
     {
         static int lastId;
-        internal readonly int id = ++lastId;
+        internal int id = ++lastId;
         internal bool destroyed;
         string m_name = "";
 
@@ -46,7 +46,15 @@ namespace UnityEngine
             return Host.objects.SelectMany(g => g.components).OfType<T>().FirstOrDefault();
         }
 
-        internal object Copy() { return MemberwiseClone(); }
+        /// <summary>
+        /// A copy gets a fresh id, as every new object does.
+        /// </summary>
+        internal object Copy()
+        {
+            var copy = (Object)MemberwiseClone();
+            copy.id = ++lastId;
+            return copy;
+        }
     }
 
     public sealed class GameObject : Object
