@@ -74,8 +74,13 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
+        /// <summary>
+        /// The file is written only when the value changes: the tutorial sets its key on every frame.
+        /// </summary>
         static void Set(string key, object value)
         {
+            if (values.TryGetValue(key, out var old) && old.Equals(value))
+                return;
             values[key] = value;
             File.WriteAllText(file, JsonSerializer.Serialize(types.ToDictionary(t => t.Name,
                 t => values.Where(p => p.Value.GetType() == t).ToDictionary(p => p.Key, p => p.Value))));
