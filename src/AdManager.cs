@@ -12,18 +12,24 @@ public class AdManager : MonoBehaviour
     public static AdManager Instance { get; set; }
     private void Start()
     {
+        // A copy from a reloaded scene replaces the kept one, so only one stays.
+        if (Instance != null)
+        {
+            Destroy(Instance.gameObject);
+        }
         Instance = this;
         DontDestroyOnLoad(this.gameObject);
 
         GameManager.LoadFromDisk();
+
+        // The service takes a while to get ready, so it starts here and not when the first ad is asked for.
+        Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
     }
 
     public void ShowAd(int howMuchCarrotsToAdd)
     {
         // Stored for HandleAdResult, which grants the reward later, after the ad closes.
         this.howMuchCarrotsToAdd = howMuchCarrotsToAdd;
-
-        Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
 
         if (!Advertisement.IsReady())
         {

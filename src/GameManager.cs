@@ -20,6 +20,7 @@ public class GameManager : MonoBehaviour
 
     private bool startSlomo;
     bool wasGameOver = false;
+    bool countingMorcov;
 
     public static GameObject m_ground;
     public static GameObject buyMenu;
@@ -174,10 +175,12 @@ public class GameManager : MonoBehaviour
             ShowHideMenu();
         }
 
-        // Refreshes the carrot label and score text on every 3rd frame instead of every frame.
+        // Refreshes the carrot label and score text on every 3rd frame instead of every frame. The
+        // label is left to MorcovEffect while it counts up.
         if (Time.frameCount % interval == 0)
         {
-            HowMuchLifesRed();
+            if (!countingMorcov)
+                HowMuchLifesRed();
             m_scoreText.text = string.Empty + score;
         }
        
@@ -326,7 +329,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Opening freezes time, spawning and movement. Closing restores the camera and lets
-    /// TurnOnSlomo ease time back up from 0.
+    /// TurnOnSlomo ease time back up from 0, unless the level is won: then time and movement stay
+    /// frozen behind the win panel.
     /// </summary>
     public void ShowHideMenu()
     {
@@ -354,10 +358,10 @@ public class GameManager : MonoBehaviour
             // Puts back the camera position saved in Awake, undoing a shake that was stopped
             // midway.
             Camera.main.gameObject.transform.position = cameraPosition;
-            startSlomo = true;
+            startSlomo = WaveSpawner.uWon == false;
             WaveSpawner.spawnIsActive = true;
             WaveSpawner.putTimerOnPause = false;
-            Movement.movementEverywhere = true;
+            Movement.movementEverywhere = WaveSpawner.uWon == false;
         }
     }
     /// <summary>
@@ -494,6 +498,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public IEnumerator MorcovEffect(int howMuchLifes)
     {
+        countingMorcov = true;
         if (howMuchLifes <= 5)
         {
 
@@ -515,7 +520,7 @@ public class GameManager : MonoBehaviour
 
             }
         }
-        
+        countingMorcov = false;
     }
 
     public void SaveTheCarrots()

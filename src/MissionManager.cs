@@ -33,7 +33,7 @@ public class MissionManager : MonoBehaviour
 
     void Start()
     {
-        if(howManyRabbitsLeftSimple != null || howManyRabbitsLeftLong != null || howManyRabbitsLeftFat != null || howManyRabbitsLeftThrower != null)
+        if(howManyRabbitsLeftSimple != null && howManyRabbitsLeftLong != null && howManyRabbitsLeftFat != null && howManyRabbitsLeftThrower != null)
         {
             howManyRabbitsLeftSimple.text = "" + howMuchSimpleRabbits;
             howManyRabbitsLeftLong.text = "" + howMuchLongRabbits;
@@ -53,7 +53,7 @@ public class MissionManager : MonoBehaviour
 
     private void CheckQuantityOfRabbits()
     {
-        if (howManyRabbitsLeftSimple != null || howManyRabbitsLeftLong != null || howManyRabbitsLeftFat != null || howManyRabbitsLeftThrower != null)
+        if (howManyRabbitsLeftSimple != null && howManyRabbitsLeftLong != null && howManyRabbitsLeftFat != null && howManyRabbitsLeftThrower != null)
         {
             howManyRabbitsLeftSimple.text = "" + howMuchSimpleRabbits;
             if (howMuchSimpleRabbits <= 0)

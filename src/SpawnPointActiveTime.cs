@@ -14,11 +14,14 @@ public class spawnPointActiveTime : MonoBehaviour
 
     /// <summary>
     /// Reactivates the point once more than howLongIsNotActive seconds have passed, checked every
-    /// other frame. The time is counted from Start or the last reactivation, not from when the
-    /// point was turned off.
+    /// other frame. The time is counted from the last frame the point was seen active.
     /// </summary>
     void Update()
     {
+        if (isSpawnPointActive == true)
+        {
+            timer = Time.time;
+        }
         if (Time.frameCount % 2 == 0)
         {
             if (isSpawnPointActive == false && (Time.time - timer) > howLongIsNotActive)

@@ -4,12 +4,13 @@ using DG.Tweening;
 public class TomatoAction : MonoBehaviour
 {
     /// <summary>
-    /// Costs one life with a camera shake and vibration. VibrationIsOn is not checked here.
+    /// Costs one life with a camera shake, and vibration when VibrationIsOn.
     /// </summary>
     public void TakeHealthBack()
     {
         iTween.ShakePosition(Camera.main.gameObject, new Vector3(0.2f,0.2f,0f), 0.2f);
-        Vibration.Vibrate(2);
+        if (AudioManager.VibrationIsOn)
+            Vibration.Vibrate(2);
         GameManager.howMuchLifes--;
     }
 }

@@ -94,7 +94,7 @@ public class TouchController : MonoBehaviour
                             continue;
                         }
 
-                            if (rayCol ||
+                            if (
                             hit[touch.fingerId].collider.tag == "RabbitThiefSimple"||
                             hit[touch.fingerId].collider.tag == "RabbitThiefFat" ||
                             hit[touch.fingerId].collider.tag == "RabbitThiefLong" || 
@@ -287,7 +287,7 @@ public class TouchController : MonoBehaviour
             Vector3 carrotScale = new Vector3(m_barSliderWidth.transform.localScale.x + 0.25f, m_barSliderWidth.transform.localScale.y, m_barSliderWidth.transform.localScale.z);
             m_barSliderWidth.transform.localScale = carrotScale;
         }
-        else if (m_barSliderWidth.transform.localScale.x > 11)
+        else if (m_barSliderWidth != false && m_barSliderWidth.transform.localScale.x > 11)
         {
             // Past 11 the bar stops growing and the effect loops until SetMultiplierToZero stops
             // it.
@@ -337,10 +337,13 @@ public class TouchController : MonoBehaviour
     {
         // The reset value is 0.1, so the next rabbit still scores 1 point.
         m_MissionManager.p_multiplier = 0.1f;
-        m_UISliderEffect.Stop();
-        m_barSliderWidth.transform.localScale = new Vector3(1, 1, 1);
+        if (useSlider == true)
+        {
+            m_UISliderEffect.Stop();
+            m_barSliderWidth.transform.localScale = new Vector3(1, 1, 1);
 
-        DisableSliderBars();
+            DisableSliderBars();
+        }
     }
     /// <summary>
     /// sliderBarPartsGlow is indexed in step with sliderBarParts, so it needs at least as many

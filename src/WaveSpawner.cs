@@ -20,6 +20,7 @@ public class WaveSpawner : MonoBehaviour
 
     public GameObject[] AllCharacters;
     Transform _sp;
+    Transform lastSpawnPoint;
     int interval = 3;
     float searchCountdown = 0.2f;
     public string whatLevelToUnlock;
@@ -132,19 +133,20 @@ public class WaveSpawner : MonoBehaviour
           )
         {
             // Resetting the countdown blocks the remaining points in this pass, so each call
-            // spawns at most one character.
+            // spawns at most one character. The point of the last spawn is skipped.
             if (_sp != previousPos)
             {
                  // The point stays off until its spawnPointActiveTime turns it back on.
                  _sp.transform.gameObject.GetComponent<spawnPointActiveTime>().isSpawnPointActive = false;
                 Instantiate(_enemy, _sp.position, _sp.rotation);
+                lastSpawnPoint = _sp;
+                rabbitCountDown = timeBetweenRabbits;
             }           
-            rabbitCountDown = timeBetweenRabbits;
         }
     }
     void RandomSpawnPoint() //check if we can spawn now or not (if previous position is not equal new one)
     {
-        Transform previousPosition = _sp;
+        Transform previousPosition = lastSpawnPoint;
         GameManager m_gamemn = m_GameManager;
         // Needs an object tagged AfterJumpDeathTrigger that has a BoxCollider2D. It is looked up
         // on every call.

@@ -1,5 +1,6 @@
-// Stand-in for the Unity Ads service (UnityEngine.Advertisements): no ad is shown. It is ready once
-// initialized, and Show answers Finished unless a caller has set another result or made it not ready.
+// Stand-in for the Unity Ads service (UnityEngine.Advertisements): no ad is shown. Initializing takes a
+// frame, as the service's own start is not immediate: it is ready from the frame after Initialize, and
+// Show answers Finished unless a caller has set another result or made it not ready.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,6 +15,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         static bool initialized;
+        static int initializedFrame;
 
         /// <summary>
         /// Stand-in only: whether an ad is ready, and how the next one ends.
@@ -21,9 +23,14 @@ namespace UnityEngine.Advertisements
         public static bool ready = true;
         public static ShowResult result = ShowResult.Finished;
 
-        public static void Initialize(string gameId) { initialized = true; }
+        public static void Initialize(string gameId)
+        {
+            if (!initialized)
+                initializedFrame = Time.frameCount;
+            initialized = true;
+        }
 
-        public static bool IsReady() { return initialized && ready; }
+        public static bool IsReady() { return initialized && Time.frameCount > initializedFrame && ready; }
 
         public static void Show(string placementId, ShowOptions options)
         {

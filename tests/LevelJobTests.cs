@@ -99,6 +99,13 @@ public class LevelJobTests : GameTest
         Host.Run(2f);
         Assert.True(Active("WinPanel") && Active("NextButton") && Active("Ground"));
         Assert.False(Active("GameOverPanel") || Active("TimeIsOverPanel"));
+
+        Host.Press(KeyCode.Escape);
+        Host.Step();
+        Host.Press(KeyCode.Escape);
+        Host.Run(1f);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(Movement.movementEverywhere);
     }
 
     [Fact]

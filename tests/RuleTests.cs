@@ -50,6 +50,61 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void WithoutTheSliderRabbitsStillScoreAndAnimalsStillCost()
+    {
+        StartLevel();
+        var original = Find<TouchController>("TouchController");
+        var touch = new GameObject("TouchWithoutSlider").AddComponent<TouchController>();
+        foreach (var field in typeof(TouchController).GetFields())
+            field.SetValue(touch, field.GetValue(original));
+        touch.useSlider = false;
+        touch.sliderBarParts = touch.sliderBarPartsGlow = new GameObject[0];
+        original.gameObject.SetActive(false);
+        Object.Instantiate(Host.Prefab(touch.gameObject));
+        Assert.False(TappedOnce("RabbitThiefSimple"));
+        Assert.False(TappedOnce("Dog"));
+        Assert.Empty(Host.exceptions);
+        Assert.Equal(1f, GameManager.score, 3);
+        Assert.Equal(99, GameManager.howMuchLifes);
+    }
+
+    [Fact]
+    public void ALevelWithoutOneQuotaLabelRunsOn()
+    {
+        Host.LoadScene(0);
+        Host.Step();
+        Host.LoadScene(4);
+        Find<MissionManager>("GameManager").howManyRabbitsLeftThrower = null;
+        Host.Run(1f);
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void ASpawnPointRestsFromWhenItWasUsedAndTheNextSpawnAvoidsOnlyTheLastUsedPoint()
+    {
+        StartLevel();
+        var spawner = Object.FindObjectOfType<WaveSpawner>();
+        var last = spawner.spawnPoints[3].GetComponent<spawnPointActiveTime>();
+        last.isSpawnPointActive = false;
+        Host.Run(1.5f);
+        Assert.False(last.isSpawnPointActive);
+        Host.Run(0.6f);
+        Assert.True(last.isSpawnPointActive);
+
+        WaveSpawner.spawnIsActive = true;
+        Host.Run(0.3f);
+        Assert.False(spawner.spawnPoints[0].GetComponent<spawnPointActiveTime>().isSpawnPointActive);
+        for (int i = 0; i < 3; i++)
+        {
+            var point = spawner.spawnPoints[i].GetComponent<spawnPointActiveTime>();
+            point.isSpawnPointActive = false;
+            point.howLongIsNotActive = 100f;
+        }
+        Host.Run(1.1f);
+        Assert.False(last.isSpawnPointActive);
+    }
+
+    [Fact]
     public void TheBarStopsGrowingPastItsLimitAndLoopsItsEffect()
     {
         StartLevel();
@@ -149,6 +204,13 @@ public class RuleTests : GameTest
         Host.Tap(second.transform.position);
         Host.Step();
         Assert.False(second);
+
+        var post = new GameObject("Post");
+        post.AddComponent<Collider>();
+        post.transform.position = new Vector3(5f, 0f, 0f);
+        Host.Tap(new Vector2(5f, 0f));
+        Host.Step();
+        Assert.Empty(Host.exceptions);
     }
 
     [Fact]
