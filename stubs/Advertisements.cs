@@ -14,8 +14,10 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        static bool initialized;
-        static int initializedFrame;
+        /// <summary>
+        /// The frame of the first Initialize; null before it.
+        /// </summary>
+        static int? initializedFrame;
 
         /// <summary>
         /// Stand-in only: whether an ad is ready, and how the next one ends.
@@ -23,14 +25,9 @@ namespace UnityEngine.Advertisements
         public static bool ready = true;
         public static ShowResult result = ShowResult.Finished;
 
-        public static void Initialize(string gameId)
-        {
-            if (!initialized)
-                initializedFrame = Time.frameCount;
-            initialized = true;
-        }
+        public static void Initialize(string gameId) { initializedFrame ??= Time.frameCount; }
 
-        public static bool IsReady() { return initialized && Time.frameCount > initializedFrame && ready; }
+        public static bool IsReady() { return initializedFrame < Time.frameCount && ready; }
 
         public static void Show(string placementId, ShowOptions options)
         {
@@ -40,7 +37,7 @@ namespace UnityEngine.Advertisements
 
         internal static void Reset()
         {
-            initialized = false;
+            initializedFrame = null;
             ready = true;
             result = ShowResult.Finished;
         }
