@@ -10,6 +10,6 @@ public class InstantiateTomato : MonoBehaviour
     /// </summary>
     public void TomatoThrow()
     {
-        GameObject newTomato = Instantiate(m_Tomato, spawnPosition.position, this.gameObject.transform.rotation);
+        Instantiate(m_Tomato, spawnPosition.position, this.gameObject.transform.rotation);
     }
 }

@@ -51,7 +51,7 @@ public class MoveMission : MonoBehaviour
                 startTimerMilisseconds = true;
                 m_GameManager.launchTheTimer = true;
                 WaveSpawner.putTimerOnPause = false;
-                var explosion = Instantiate(startExplosionPrefab, new Vector3(0f, 1.8f, 0f), Quaternion.identity);
+                Instantiate(startExplosionPrefab, new Vector3(0f, 1.8f, 0f), Quaternion.identity);
                 firstMove.enabled = false; // stop
                 moveBack.enabled = true; // start
 
@@ -79,9 +79,7 @@ public class MoveMission : MonoBehaviour
 
     public void ShowTimerFunc(Color startCol, Color endCol)
     {
-        Color startColor = startCol;
-        Color endColor = endCol;
         float t = 5f;
-        timerText.color = Color.Lerp(startColor, endColor, Time.deltaTime * t);
+        timerText.color = Color.Lerp(startCol, endCol, Time.deltaTime * t);
     }
 }

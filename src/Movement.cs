@@ -48,7 +48,7 @@ public class Movement : MonoBehaviour
         if (spriteRenderer != null)
         {
             spriteRenderer.sortingLayerName = "Characters";
-            spriteRenderer.sortingOrder = (int)UnityEngine.Random.Range(-32000, 32000);
+            spriteRenderer.sortingOrder = UnityEngine.Random.Range(-32000, 32000);
         }
         if (UnityEngine.Random.Range(0, 22) == 0)
         {

@@ -147,7 +147,6 @@ public class WaveSpawner : MonoBehaviour
     void RandomSpawnPoint() //check if we can spawn now or not (if previous position is not equal new one)
     {
         Transform previousPosition = lastSpawnPoint;
-        GameManager m_gamemn = m_GameManager;
         // Needs an object tagged AfterJumpDeathTrigger that has a BoxCollider2D. It is looked up
         // on every call.
         BoxCollider2D colliderToDisableForKuzya = GameObject.FindGameObjectWithTag("AfterJumpDeathTrigger").GetComponent<BoxCollider2D>();
@@ -156,7 +155,7 @@ public class WaveSpawner : MonoBehaviour
         {
                 // Nothing spawns in the last 3 seconds. At 0.01 or below, the
                 // AfterJumpDeathTrigger collider is disabled.
-                if (m_gamemn.gameTimer >= 3f)
+                if (m_GameManager.gameTimer >= 3f)
                 {
                     _sp = spawnPoints[i];
      
@@ -166,7 +165,7 @@ public class WaveSpawner : MonoBehaviour
                 else
                 {
                     Debug.Log("The End Is Coming");
-                    if (m_gamemn.gameTimer <= 0.01f)
+                    if (m_GameManager.gameTimer <= 0.01f)
                     {
                         colliderToDisableForKuzya.enabled = false;
                     }
