@@ -22,7 +22,7 @@ public class spawnPointActiveTime : MonoBehaviour
         {
             timer = Time.time;
         }
-        if (Time.frameCount % 2 == 0)
+        if (Time.frameCount % interval == 0)
         {
             if (isSpawnPointActive == false && (Time.time - timer) > howLongIsNotActive)
             {
