@@ -30,7 +30,6 @@ public class TouchController : MonoBehaviour
     GameObject minus2Effect;
 
     public Transform minusPosition;
-    Touch[] touch;
 
     public bool useSlider = true;
 
@@ -72,10 +71,7 @@ public class TouchController : MonoBehaviour
 
     void Update()
     {
-        touch = Input.touches;
-     
         // Each touch is handled once per frame.
-        {
 
 
                 foreach (Touch touch in Input.touches)
@@ -140,8 +136,6 @@ public class TouchController : MonoBehaviour
                             }
                     }
                 }
-
-            }
 
 
         return;
